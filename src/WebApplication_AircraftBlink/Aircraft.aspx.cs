@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.IO;
 
 using ThinkGeo.MapSuite.Core;
 using ThinkGeo.MapSuite.WebEdition;
@@ -36,6 +38,27 @@ namespace WebApplication_AircraftBlink
                 worldMapOverlay.TransitionEffect = TransitionEffect.None;
                 worldMapOverlay.IsBaseOverlay = true;
                 wfMap.CustomOverlays.Add(worldMapOverlay);
+
+                // Aircraft layer: one point a flight from App_Data/Aircraft.csv (FlightID,X,Y, in the
+                // world layer's degrees), labelled by the blinking text style.
+                InMemoryFeatureLayer aircraftLayer = new InMemoryFeatureLayer();
+                foreach (string line in File.ReadAllLines(Server.MapPath("~/App_Data/Aircraft.csv")))
+                {
+                    string[] values = line.Split(',');
+                    Feature aircraft = new Feature(new PointShape(double.Parse(values[1], CultureInfo.InvariantCulture), double.Parse(values[2], CultureInfo.InvariantCulture)));
+                    aircraft.ColumnValues["FlightID"] = values[0];
+                    aircraftLayer.InternalFeatures.Add(aircraft);
+                }
+                BlinkingTextStyle_DR blinkingTextStyle = new BlinkingTextStyle_DR();
+                blinkingTextStyle.FillBrushes.Add(new GeoSolidBrush(GeoColor.FromArgb(255, 220, 20, 60)));
+                blinkingTextStyle.FillBrushes.Add(new GeoSolidBrush(GeoColor.FromArgb(255, 25, 25, 112)));
+                aircraftLayer.ZoomLevelSet.ZoomLevel01.CustomStyles.Add(blinkingTextStyle);
+                aircraftLayer.ZoomLevelSet.ZoomLevel01.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level20;
+
+                LayerOverlay blinkAircraftOverlay = new LayerOverlay("BlinkAircraftDROverlay");
+                blinkAircraftOverlay.Layers.Add("BlinkAircraftDRLayer", aircraftLayer);
+                wfMap.CustomOverlays.Add(blinkAircraftOverlay);
+
                 // Sets an extent in the map unit, meters, with numbers that look like degrees, so
                 // it covers only a small area around the origin.
                 wfMap.CurrentExtent = new RectangleShape(-100, 30, 60, -20);
@@ -46,7 +69,7 @@ namespace WebApplication_AircraftBlink
         /// Each tick turns the aircraft layer's first custom style on or off and redraws, so the
         /// labels appear and disappear.
         /// </summary>
-        private void markerOverlay_Tick(object sender, EventArgs e)
+        protected void markerOverlay_Tick(object sender, EventArgs e)
         {
             // Does nothing until an overlay named "BlinkAircraftDROverlay" holding a
             // "BlinkAircraftDRLayer" layer is on the map.

@@ -9,5 +9,7 @@ namespace WebApplication_AircraftBlink
         protected global::System.Web.UI.UpdatePanel UpdatePanel3;
 
         protected global::ThinkGeo.MapSuite.WebEdition.Map wfMap;
+
+        protected global::System.Web.UI.Timer markerOverlay;
     }
 }
