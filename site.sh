@@ -6,14 +6,14 @@ W=$PWD/.site ROOT=$PWD/src/WebApplication_AircraftBlink PORT=${PORT:-8080}
 case ${1:-start} in
 start)
     dotnet build "$ROOT" -nologo -v q
-    # MONO_IOMAP reads the pages' C:\Data\MapData from this work folder, where it links to App_Data.
+    # With MONO_IOMAP, the pages' C:\Data\MapData is read from this work folder, linked to App_Data.
     mkdir -p "$W/C:/Data" && ln -sfn "$ROOT/App_Data" "$W/C:/Data/MapData"
     sed "s|PORT|$PORT|; s|ROOT|$ROOT|; s|FASTCGI|$((PORT + 1))|" site.nginx.conf >"$W/nginx.conf"
     cd "$W"
-    MONO_IOMAP=all setsid fastcgi-mono-server4 /applications=/:"$ROOT" /socket=tcp:127.0.0.1:$((PORT + 1)) </dev/null >fastcgi.log 2>&1 &
+    MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$ROOT" /socket=tcp:127.0.0.1:$((PORT + 1)) </dev/null >fastcgi.log 2>&1 &
     echo $! >fastcgi.pid
-    nginx -p "$W" -c nginx.conf
-    for i in $(seq 120); do curl -sf "http://127.0.0.1:$PORT/WebForm1.aspx" >/dev/null && break; sleep 1; done
+    nginx -p "$W" -c nginx.conf </dev/null >>nginx.log 2>&1
+    timeout 120 bash -c "until curl -sf http://127.0.0.1:$PORT/WebForm1.aspx >/dev/null; do sleep 1; done"
     echo "serving http://127.0.0.1:$PORT/" ;;
 stop)
     nginx -p "$W" -c nginx.conf -s stop || true

@@ -16,25 +16,17 @@ using ProjNet.CoordinateSystems.Transformations;
 namespace ThinkGeo.MapSuite.Core
 {
     public enum GeographyUnit { DecimalDegree, Meter }
-
     public enum ApplyUntilZoomLevel { Level20 }
-
-    public enum DrawingFontStyles { Regular, Bold }
-
+    public enum DrawingFontStyles { Bold }
     public enum DrawingLevel { LabelLevel }
 
     public struct GeoColor
     {
         private readonly string css;
-
         private GeoColor(string css) { this.css = css; }
-
-        public static GeoColor FromArgb(int alpha, int red, int green, int blue)
-        {
-            return new GeoColor(string.Format(CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3:0.###})", red, green, blue, alpha / 255.0));
-        }
-
-        public override string ToString() { return css; }
+        public static GeoColor FromArgb(int alpha, int red, int green, int blue) =>
+            new GeoColor(string.Format(CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3:0.###})", red, green, blue, alpha / 255.0));
+        public override string ToString() => css;
     }
 
     public abstract class GeoBrush { }
@@ -42,7 +34,6 @@ namespace ThinkGeo.MapSuite.Core
     public class GeoSolidBrush : GeoBrush
     {
         public GeoColor Color;
-
         public GeoSolidBrush(GeoColor color) { Color = color; }
     }
 
@@ -50,7 +41,6 @@ namespace ThinkGeo.MapSuite.Core
     {
         public GeoColor Color;
         internal readonly float Width;
-
         public GeoPen(GeoColor color, float width = 1) { Color = color; Width = width; }
     }
 
@@ -59,7 +49,6 @@ namespace ThinkGeo.MapSuite.Core
         internal readonly string Name;
         internal readonly float Size;
         internal readonly DrawingFontStyles Style;
-
         public GeoFont(string name, float size, DrawingFontStyles style) { Name = name; Size = size; Style = style; }
     }
 
@@ -84,7 +73,6 @@ namespace ThinkGeo.MapSuite.Core
     {
         public GeoPen OutlinePen;
         public GeoSolidBrush FillSolidBrush;
-
         public AreaStyle(GeoPen outlinePen, GeoSolidBrush fillSolidBrush) { OutlinePen = outlinePen; FillSolidBrush = fillSolidBrush; }
 
         protected override void DrawCore(IEnumerable<Feature> features, GeoCanvas canvas, Collection<SimpleCandidate> labelsInThisLayer, Collection<SimpleCandidate> labelsInAllLayers)
@@ -98,9 +86,8 @@ namespace ThinkGeo.MapSuite.Core
 
     public static class AreaStyles
     {
-        public static AreaStyle Country1 { get { return new AreaStyle(new GeoPen(GeoColor.FromArgb(255, 144, 128, 96)), new GeoSolidBrush(GeoColor.FromArgb(255, 242, 239, 233))); } }
-
-        public static AreaStyle Country2 { get { return new AreaStyle(new GeoPen(GeoColor.FromArgb(255, 96, 112, 144)), new GeoSolidBrush(GeoColor.FromArgb(255, 255, 224, 178))); } }
+        public static AreaStyle Country1 => new AreaStyle(new GeoPen(GeoColor.FromArgb(255, 144, 128, 96)), new GeoSolidBrush(GeoColor.FromArgb(255, 242, 239, 233)));
+        public static AreaStyle Country2 => new AreaStyle(new GeoPen(GeoColor.FromArgb(255, 96, 112, 144)), new GeoSolidBrush(GeoColor.FromArgb(255, 255, 224, 178)));
     }
 
     public abstract class TextStyle : Style
@@ -111,7 +98,6 @@ namespace ThinkGeo.MapSuite.Core
     public struct ScreenPointF
     {
         internal readonly float X, Y;
-
         public ScreenPointF(float x, float y) { X = x; Y = y; }
     }
 
@@ -126,8 +112,7 @@ namespace ThinkGeo.MapSuite.Core
             foreach (ScreenPointF point in textPathInScreen)
             {
                 Svg.AppendFormat(CultureInfo.InvariantCulture, "<text x=\"{0}\" y=\"{1}\" transform=\"rotate({2} {0} {1})\" font-family=\"{3}\" font-size=\"{4}\" font-weight=\"{5}\" fill=\"{6}\" stroke=\"{7}\" stroke-width=\"{8}\" text-anchor=\"middle\">{9}</text>",
-                    point.X + xOffset, point.Y + yOffset, rotateAngle, font.Name, font.Size, font.Style == DrawingFontStyles.Bold ? "bold" : "normal",
-                    ((GeoSolidBrush)fillBrush).Color, haloPen.Color, haloPen.Width, HttpUtility.HtmlEncode(text));
+                    point.X + xOffset, point.Y + yOffset, rotateAngle, font.Name, font.Size, font.Style, ((GeoSolidBrush)fillBrush).Color, haloPen.Color, haloPen.Width, HttpUtility.HtmlEncode(text));
             }
         }
 
@@ -150,27 +135,22 @@ namespace ThinkGeo.MapSuite.Core
 
     public static class ExtentHelper
     {
-        public static ScreenPointF ToScreenCoordinate(RectangleShape worldExtent, PointShape worldPoint, float screenWidth, float screenHeight)
-        {
-            return new ScreenPointF((float)((worldPoint.X - worldExtent.Left) / (worldExtent.Right - worldExtent.Left) * screenWidth),
+        public static ScreenPointF ToScreenCoordinate(RectangleShape worldExtent, PointShape worldPoint, float screenWidth, float screenHeight) =>
+            new ScreenPointF((float)((worldPoint.X - worldExtent.Left) / (worldExtent.Right - worldExtent.Left) * screenWidth),
                 (float)((worldExtent.Top - worldPoint.Y) / (worldExtent.Top - worldExtent.Bottom) * screenHeight));
-        }
     }
 
     public class BaseShape
     {
         internal readonly Geometry Geometry;
-
         internal BaseShape(Geometry geometry) { Geometry = geometry; }
     }
 
     public class PointShape : BaseShape
     {
         public PointShape(double x, double y) : base(new Point(x, y)) { }
-
-        internal double X { get { return ((Point)Geometry).X; } }
-
-        internal double Y { get { return ((Point)Geometry).Y; } }
+        internal double X => ((Point)Geometry).X;
+        internal double Y => ((Point)Geometry).Y;
     }
 
     public class PolygonShape : BaseShape
@@ -181,27 +161,16 @@ namespace ThinkGeo.MapSuite.Core
     public class RectangleShape
     {
         internal readonly double Left, Top, Right, Bottom;
-
-        public RectangleShape(double upperLeftX, double upperLeftY, double lowerRightX, double lowerRightY)
-        {
-            Left = upperLeftX; Top = upperLeftY; Right = lowerRightX; Bottom = lowerRightY;
-        }
+        public RectangleShape(double upperLeftX, double upperLeftY, double lowerRightX, double lowerRightY) { Left = upperLeftX; Top = upperLeftY; Right = lowerRightX; Bottom = lowerRightY; }
     }
 
     public class Feature
     {
         internal readonly Geometry Geometry;
         public readonly Dictionary<string, string> ColumnValues;
-
         public Feature(BaseShape shape) : this(shape.Geometry, new Dictionary<string, string>()) { }
-
         internal Feature(Geometry geometry, Dictionary<string, string> columnValues) { Geometry = geometry; ColumnValues = columnValues; }
-
-        public BaseShape GetShape()
-        {
-            Point point = Geometry as Point;
-            return point != null ? new PointShape(point.X, point.Y) : new BaseShape(Geometry);
-        }
+        public BaseShape GetShape() => Geometry is Point point ? new PointShape(point.X, point.Y) : new BaseShape(Geometry);
     }
 
     public class ZoomLevelSet
@@ -234,7 +203,6 @@ namespace ThinkGeo.MapSuite.Core
         public bool IsVisible = true;
         public ZoomLevelSet ZoomLevelSet = new ZoomLevelSet();
         public FeatureSource FeatureSource = new FeatureSource();
-
         protected abstract IEnumerable<Feature> SourceFeatures { get; }
 
         public virtual void Open() { }
@@ -255,21 +223,16 @@ namespace ThinkGeo.MapSuite.Core
             ZoomLevelSet.ZoomLevel01.Draw(GetFeatures().ToList(), canvas);
         }
 
-        private IEnumerable<Feature> GetFeatures()
-        {
-            Proj4Projection projection = FeatureSource.Projection;
-            return projection == null ? SourceFeatures : SourceFeatures.Select(projection.ConvertToExternalProjection);
-        }
+        private IEnumerable<Feature> GetFeatures() =>
+            FeatureSource.Projection == null ? SourceFeatures : SourceFeatures.Select(FeatureSource.Projection.ConvertToExternalProjection);
     }
 
     public class ShapeFileFeatureLayer : FeatureLayer
     {
         private readonly string shapePathFilename;
         private Feature[] features;
-
         public ShapeFileFeatureLayer(string shapePathFilename) { this.shapePathFilename = shapePathFilename; }
-
-        protected override IEnumerable<Feature> SourceFeatures { get { return features; } }
+        protected override IEnumerable<Feature> SourceFeatures => features;
 
         public override void Open()
         {
@@ -283,8 +246,7 @@ namespace ThinkGeo.MapSuite.Core
     public class InMemoryFeatureLayer : FeatureLayer
     {
         public Collection<Feature> InternalFeatures = new Collection<Feature>();
-
-        protected override IEnumerable<Feature> SourceFeatures { get { return InternalFeatures; } }
+        protected override IEnumerable<Feature> SourceFeatures => InternalFeatures;
     }
 
     public class Proj4Projection : ICoordinateSequenceFilter
@@ -292,17 +254,15 @@ namespace ThinkGeo.MapSuite.Core
         public string InternalProjectionParametersString = GetEpsgParametersString(4326);
         public string ExternalProjectionParametersString = GetEpsgParametersString(4326);
         private MathTransform transform;
+        bool ICoordinateSequenceFilter.Done => false;
+        bool ICoordinateSequenceFilter.GeometryChanged => true;
 
-        bool ICoordinateSequenceFilter.Done { get { return false; } }
+        public static string GetEpsgParametersString(int srid) => "+init=EPSG:" + srid;
+        public static string GetGoogleMapParametersString() => "+proj=merc +a=6378137 +b=6378137 +lat_ts=0 +lon_0=0 +x_0=0 +y_0=0 +k=1 +units=m +nadgrids=@null +no_defs";
 
-        bool ICoordinateSequenceFilter.GeometryChanged { get { return true; } }
-
-        public static string GetEpsgParametersString(int srid) { return "+init=EPSG:" + srid; }
-
-        public static string GetGoogleMapParametersString()
-        {
-            return "+proj=merc +a=6378137 +b=6378137 +lat_ts=0 +lon_0=0 +x_0=0 +y_0=0 +k=1 +units=m +nadgrids=@null +no_defs";
-        }
+        // This stand-in knows two systems: the spherical mercator and geographic WGS84.
+        private static CoordinateSystem ToCoordinateSystem(string parameters) =>
+            parameters.Contains("+proj=merc") ? (CoordinateSystem)ProjectedCoordinateSystem.WebMercator : GeographicCoordinateSystem.WGS84;
 
         public void Open()
         {
@@ -331,12 +291,6 @@ namespace ThinkGeo.MapSuite.Core
             transform.Transform(ref x, ref y);
             sequence.SetX(i, x);
             sequence.SetY(i, y);
-        }
-
-        // This stand-in knows two systems: the spherical mercator and geographic WGS84.
-        private static CoordinateSystem ToCoordinateSystem(string parameters)
-        {
-            return parameters.Contains("+proj=merc") ? (CoordinateSystem)ProjectedCoordinateSystem.WebMercator : GeographicCoordinateSystem.WGS84;
         }
     }
 }
