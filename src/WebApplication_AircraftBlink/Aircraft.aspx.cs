@@ -14,10 +14,14 @@ namespace WebApplication_AircraftBlink
         /// </summary>
         static Proj4Projection _proj = new Proj4Projection();
         /// <summary>
-        /// Shared on/off flag for the blink; each tick flips it, so all viewers toggle the same
-        /// state.
+        /// On/off flag for the blink; each tick flips it. It is kept in the viewer's session, like
+        /// the map, so each viewer toggles only their own state.
         /// </summary>
-        static bool isBlinkAircraftActive = false;
+        bool isBlinkAircraftActive
+        {
+            get { return Session["isBlinkAircraftActive"] as bool? ?? false; }
+            set { Session["isBlinkAircraftActive"] = value; }
+        }
 
         protected void Page_Load(object sender, EventArgs e)
         {

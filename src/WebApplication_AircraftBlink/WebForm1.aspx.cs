@@ -55,6 +55,7 @@ namespace WebApplication_AircraftBlink
                 // The layer is opened before GetBoundingBox, which reads from the open shapefile,
                 // so the map starts fitted to all countries.
                 Map1.CurrentExtent = shapeFileFeatureLayerCountriesA.GetBoundingBox();
+                shapeFileFeatureLayerCountriesA.Close();
             }
         }
     }

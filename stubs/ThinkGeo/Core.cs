@@ -241,6 +241,8 @@ namespace ThinkGeo.MapSuite.Core
                 features = Shapefile.ReadAllGeometries(shapePathFilename).Select(g => new Feature(g, new Dictionary<string, string>())).ToArray();
             }
         }
+
+        public void Close() { features = null; }
     }
 
     public class InMemoryFeatureLayer : FeatureLayer
