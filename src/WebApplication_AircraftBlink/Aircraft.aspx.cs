@@ -35,7 +35,7 @@ namespace WebApplication_AircraftBlink
                 worldLayer.ZoomLevelSet.ZoomLevel01.DefaultAreaStyle = new AreaStyle(new GeoPen(GeoColor.FromArgb(80, 181, 202, 185), 1), new GeoSolidBrush(GeoColor.FromArgb(255, 255, 255, 255)));
                 worldLayer.ZoomLevelSet.ZoomLevel01.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level20;
 
-                //#region http::// world map layer
+                // World map layer
                 LayerOverlay worldMapOverlay = new LayerOverlay("World Map", false);
                 worldMapOverlay.WrapDateline = WrapDatelineMode.WrapDateline;
                 worldMapOverlay.Layers.Add("worldLayer", worldLayer);

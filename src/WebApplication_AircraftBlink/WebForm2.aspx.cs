@@ -19,7 +19,7 @@ namespace WebApplication_AircraftBlink
                 wfMap.MapUnit = GeographyUnit.Meter;
                 wfMap.MapBackground.BackgroundBrush = new GeoSolidBrush(GeoColor.FromArgb(200, 200, 227, 234));
 
-                //#region http::// layer 1:
+                // Layer 1: the countries
                 ShapeFileFeatureLayer firstLayer = new ShapeFileFeatureLayer("C:\\Data\\MapData\\Countries02.shp");
                 firstLayer.ZoomLevelSet.ZoomLevel01.DefaultAreaStyle = new AreaStyle(new GeoPen(GeoColor.FromArgb(80, 181, 202, 185), 1), new GeoSolidBrush(GeoColor.FromArgb(255, 255, 255, 255)));
                 firstLayer.ZoomLevelSet.ZoomLevel01.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level20;
@@ -37,7 +37,7 @@ namespace WebApplication_AircraftBlink
                 // Assign the projection to the ShapefileFeatureLayer
                 firstLayer.FeatureSource.Projection = proj4;
 
-                //#region http::// world map layer
+                // World map layer
                 LayerOverlay worldMapOverlay = new LayerOverlay("World Map", false);
                 worldMapOverlay.WrapDateline = WrapDatelineMode.WrapDateline;
                 worldMapOverlay.Layers.Add("worldLayer", firstLayer);
